@@ -555,4 +555,192 @@ namespace EvdaRen.TorriVia.Model
         /// <returns></returns>
         public static GetCameraStreamReply FromJson(string jsonStr) => JsonConvert.DeserializeObject<GetCameraStreamReply>(jsonStr, ConverterJSON.Settings);
     }
+
+    /// <summary>
+    /// 打标类型
+    /// </summary>
+    public enum MarkType
+    {
+    }
+
+    /// <summary>
+    /// 匹配方式
+    /// </summary>
+    public enum MatchingType
+    {
+    }
+
+    public class PluInfo
+    {
+        /// <summary>
+        /// 商品编码
+        /// </summary>
+        [JsonProperty("code", NullValueHandling = NullValueHandling.Ignore)]
+        public string Code { get; set; }
+
+        /// <summary>
+        /// 商品名称
+        /// </summary>
+        [JsonProperty("name", NullValueHandling = NullValueHandling.Ignore)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 指定属性格式化输出
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => ToJson();
+
+        /// <summary>
+        /// 对象属性json序列化
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToJson() => JsonConvert.SerializeObject(this, ConverterJSON.Settings);
+
+        /// <summary>
+        /// json反序列化
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        /// <returns></returns>
+        public static PluInfo FromJson(string jsonStr) => JsonConvert.DeserializeObject<PluInfo>(jsonStr, ConverterJSON.Settings);
+    }
+
+    public class PluSaleInfo
+    {
+        /// <summary>
+        /// 指定属性格式化输出
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => ToJson();
+
+        /// <summary>
+        /// 对象属性json序列化
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToJson() => JsonConvert.SerializeObject(this, ConverterJSON.Settings);
+
+        /// <summary>
+        /// json反序列化
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        /// <returns></returns>
+        public static PluSaleInfo FromJson(string jsonStr) => JsonConvert.DeserializeObject<PluSaleInfo>(jsonStr, ConverterJSON.Settings);
+    }
+
+    public class PluSyncRequest
+    {
+        /// <summary>
+        /// 同步的商品列表
+        /// </summary>
+        [JsonProperty("pluList", NullValueHandling = NullValueHandling.Ignore)]
+        public List<PluInfo> PluList { get; set; }
+
+        /// <summary>
+        /// 指定属性格式化输出
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => ToJson();
+
+        /// <summary>
+        /// 对象属性json序列化
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToJson() => JsonConvert.SerializeObject(this, ConverterJSON.Settings);
+
+        /// <summary>
+        /// json反序列化
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        /// <returns></returns>
+        public static PluSyncRequest FromJson(string jsonStr) => JsonConvert.DeserializeObject<PluSyncRequest>(jsonStr, ConverterJSON.Settings);
+    }
+
+    public class PublicReply
+    {
+        /// <summary>
+        /// 返回码
+        /// </summary>
+        [JsonProperty("code", NullValueHandling = NullValueHandling.Ignore)]
+        public ReplyCodeType Code { get; set; }
+
+        /// <summary>
+        /// 返回信息
+        /// </summary>
+        [JsonProperty("msg", NullValueHandling = NullValueHandling.Ignore)]
+        public string Msg { get; set; }
+
+        /// <summary>
+        /// 指定属性格式化输出
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => ToJson();
+
+        /// <summary>
+        /// 对象属性json序列化
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToJson() => JsonConvert.SerializeObject(this, ConverterJSON.Settings);
+
+        /// <summary>
+        /// json反序列化
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        /// <returns></returns>
+        public static PublicReply FromJson(string jsonStr) => JsonConvert.DeserializeObject<PublicReply>(jsonStr, ConverterJSON.Settings);
+    }
+
+    /// <summary>
+    /// 返回码类型
+    /// </summary>
+    public enum ReplyCodeType
+    {
+        /// <summary>
+        /// 成功
+        /// </summary>
+        Success = 0,
+        /// <summary>
+        /// 参数错误
+        /// </summary>
+        ErrParams,
+        /// <summary>
+        /// 未知错误
+        /// </summary>
+        ErrUnknown
+    }
+
+    public class ShopBaseInfo
+    {
+        /// <summary>
+        /// 指定属性格式化输出
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => ToJson();
+
+        /// <summary>
+        /// 对象属性json序列化
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToJson() => JsonConvert.SerializeObject(this, ConverterJSON.Settings);
+
+        /// <summary>
+        /// json反序列化
+        /// </summary>
+        /// <param name="jsonStr"></param>
+        /// <returns></returns>
+        public static ShopBaseInfo FromJson(string jsonStr) => JsonConvert.DeserializeObject<ShopBaseInfo>(jsonStr, ConverterJSON.Settings);
+    }
+
+    /// <summary>
+    /// 重量稳定状态
+    /// </summary>
+    public enum WeightStatusType
+    {
+        /// <summary>
+        /// 不稳定
+        /// </summary>
+        Unstable = 0,
+        /// <summary>
+        /// 稳定
+        /// </summary>
+        Stable = 1
+    }
 }
