@@ -19,8 +19,10 @@ namespace EvdaRen.TorriVia.Tests
     {
         private const string Key = "0123456789abcdef0123456789abcdef";
 
-        private static readonly string StubDir = Path.GetFullPath(Path.Combine(
-            AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "torrivia", "bin"));
+        /// <summary>
+        /// Relative, as a caller's workPath often is: the tests run in tests/bin/Debug/net48.
+        /// </summary>
+        private const string StubDir = "../../../../stubs/torrivia/bin";
 
         private static PluSyncRequest TwoPlu() => new PluSyncRequest
         {
