@@ -12,6 +12,15 @@ using Xunit;
 namespace EvdaRen.TorriVia.Tests
 {
     /// <summary>
+    /// Every test that calls AiHttp.Run or Exit: they share a static mutex and kill every torrivia
+    /// process, so they never run in parallel.
+    /// </summary>
+    [CollectionDefinition("AiProcess", DisableParallelization = true)]
+    public class AiProcessCollection
+    {
+    }
+
+    /// <summary>
     /// Runs AiHttp against the stand-in torrivia.exe that the solution builds in stubs/torrivia/bin.
     /// </summary>
     [Collection("AiProcess")]
@@ -52,6 +61,18 @@ namespace EvdaRen.TorriVia.Tests
             }
 
             return false;
+        }
+
+        [Fact]
+        public void RunChecksItsParametersBeforeStarting()
+        {
+            var ai = new AiHttp();
+
+            Assert.Equal(ReplyCodeType.ErrParams, ai.Run(" ", Key, TwoPlu).Code);
+            Assert.Equal(ReplyCodeType.ErrParams, ai.Run("vendor", " " + Key.Substring(1) + " ", TwoPlu).Code);
+            Assert.Equal(ReplyCodeType.ErrParams, ai.Run("vendor", Key, null).Code);
+            Assert.Equal(ReplyCodeType.ErrUnknown, ai.Run(null, Key, TwoPlu).Code);
+            Assert.Equal(0, ai.GetAiProcessPort());
         }
 
         [Fact]
