@@ -38,11 +38,11 @@ namespace EvdaRen.TorriVia.Tests
         };
 
         /// <summary>
-        /// AiHttp.Run has no timeout of its own when the first start keeps failing.
+        /// AiHttp.Run gives up after 30 s when the first start keeps failing; this bounds it at 60 s.
         /// </summary>
-        private static PublicReply Run(AiHttp ai, AiHttp.GetPluDataFunc getPluData)
+        private static PublicReply Run(AiHttp ai, AiHttp.GetPluDataFunc getPluData, string workPath = StubDir)
         {
-            var run = Task.Run(() => ai.Run("vendor", Key, getPluData, StubDir));
+            var run = Task.Run(() => ai.Run("vendor", Key, getPluData, workPath));
             Assert.True(run.Wait(60000), "Run did not return within 60 s");
             return run.Result;
         }
@@ -95,6 +95,39 @@ namespace EvdaRen.TorriVia.Tests
 
             Assert.Equal(ReplyCodeType.Success, exit.Code);
             Assert.Equal(0, ai.GetAiProcessPort());
+            Assert.Empty(Process.GetProcessesByName("torrivia"));
+        }
+
+        [Fact]
+        public void RunFailsWhenTheProcessNeverComesUp()
+        {
+            var ai = new AiHttp();
+            try
+            {
+                Assert.Equal("AI识别进程启动失败", Run(ai, TwoPlu, "no-such-folder").Msg);
+            }
+            finally
+            {
+                ai.Exit();
+            }
+        }
+
+        [Fact]
+        public void ExitKillsTheProcessThatDoesNotAnswer()
+        {
+            var ai = new AiHttp();
+            PublicReply exit;
+            try
+            {
+                Assert.Equal(ReplyCodeType.Success, Run(ai, TwoPlu).Code);
+                ai.AiClient = new Client.HttpClient("127.0.0.1", $"{AiTools.GetRandomPort()}");
+            }
+            finally
+            {
+                exit = ai.Exit();
+            }
+
+            Assert.Equal(ReplyCodeType.ErrUnknown, exit.Code);
             Assert.Empty(Process.GetProcessesByName("torrivia"));
         }
 

@@ -23,6 +23,12 @@ namespace EvdaRen.TorriVia.Tests
         }
 
         [Fact]
+        public void CameraFrameIsReadAsBytes()
+        {
+            Assert.Equal(new byte[] { 1, 2, 255, 0 }, GetCameraStreamReply.FromJson("{\"imgData\":\"AQL/AA==\"}").ImgData);
+        }
+
+        [Fact]
         public void RequestDropsNullMembersAndKeepsValueTypes()
         {
             var request = new CorrectStudyDataRequest { PluList = new List<PluInfo> { new PluInfo { Code = "1001" } } };

@@ -534,7 +534,7 @@ namespace EvdaRen.TorriVia.Model
         /// 摄像头当前视野的一帧图像数据 【bgra格式数据】
         /// </summary>
         [JsonProperty("imgData", NullValueHandling = NullValueHandling.Ignore)]
-        public byte ImgData { get; set; }
+        public byte[] ImgData { get; set; }
 
         /// <summary>
         /// 指定属性格式化输出
